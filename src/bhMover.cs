@@ -245,12 +245,12 @@ namespace MoverControl
 
         protected override void Render(HtmlTextWriter writer)
         {
-            // ClientID is read here, before EnsureChildControls. The IDs are only final once
+            // The children are built before ClientID is read, as the IDs are only final once
             // InitializeControls has set them during CreateChildControls.
+            this.EnsureChildControls();
+
             string strSide1ToSide2 = "bhMover_MoveItem('" + leftListBox.ClientID + "','" + rightListBox.ClientID + "');";
             string strSide2ToSide1 = "bhMover_MoveItem('" + rightListBox.ClientID + "','" + leftListBox.ClientID + "');";
-
-            this.EnsureChildControls();
 
             // The move runs in the browser, and "return false" stops the button from posting the
             // page back.
