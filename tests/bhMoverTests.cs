@@ -14,11 +14,11 @@ namespace MoverControl.Tests
         /// </summary>
         private class StateMover : bhMover
         {
-            public object Save() { return this.SaveViewState(); }
+            public object SaveState() { return this.SaveViewState(); }
 
-            public void Load(object savedState) { this.LoadViewState(savedState); }
+            public void LoadState(object savedState) { this.LoadViewState(savedState); }
 
-            public void Track() { this.TrackViewState(); }
+            public void TrackState() { this.TrackViewState(); }
         }
 
         private static string Render(Control control)
@@ -75,12 +75,12 @@ namespace MoverControl.Tests
         public void StyleSetWhileTrackingComesBackFromViewState()
         {
             StateMover mover = new StateMover();
-            mover.Track();
+            mover.TrackState();
             mover.RightListBoxStyle.BackColor = Color.Yellow;
             mover.ButtonChooserStyle.Width = Unit.Pixel(40);
 
             StateMover restored = new StateMover();
-            restored.Load(mover.Save());
+            restored.LoadState(mover.SaveState());
             string html = Render(restored);
 
             Assert.Contains("id=\"rightlstbox\" style=\"background-color:Yellow;width:200px;\"", html);
