@@ -45,6 +45,6 @@ test('items move in the browser and the server reads them after the postback', a
     'FruitMover.LeftItems: banana' + 'FruitMover.RightItems: apple (selected) cherry (selected)'
     + 'ColourMover.LeftItems: r g b (selected)' + 'ColourMover.RightItems:');
   assert.deepStrictEqual(await values(page, 'FruitMover_rightlstbox'), ['apple', 'cherry']);
-  assert.deepStrictEqual(await page.$$eval('#FruitMover_rightlstbox option:checked', o => o.length), 2);
+  assert.strictEqual(await page.$$eval('#FruitMover_rightlstbox option:checked', o => o.length), 2);
   assert.deepStrictEqual(await values(page, 'ColourMover_leftlstbox'), ['r', 'g', 'b']);
 });
