@@ -20,12 +20,14 @@ namespace xListControls
             base.OnPreRender(e);
 
             // On submit the select's options are written, in order, into the hidden field as
-            // value=text pairs joined by '&', each part URI-encoded.
-            string script = "(function(s,h){var a=[];for(var i=0;i<s.options.length;i++){"
+            // value=text pairs joined by '&', each part URI-encoded. The function is registered once
+            // per page; each list adds its own call.
+            string script = "function xListBox_PostItems(id){var s=document.getElementById(id),a=[];"
+                + "for(var i=0;i<s.options.length;i++){"
                 + "a.push(encodeURIComponent(s.options[i].value)+'='+encodeURIComponent(s.options[i].text));}"
-                + "h.value=a.join('&');})(document.getElementById('" + this.ClientID + "'),"
-                + "document.getElementById('" + this.ClientID + ITEMS_FIELD_SUFFIX + "'));";
-            this.Page.ClientScript.RegisterOnSubmitStatement(typeof(xListBox), this.UniqueID, script);
+                + "document.getElementById(id+'" + ITEMS_FIELD_SUFFIX + "').value=a.join('&');}";
+            this.Page.ClientScript.RegisterClientScriptBlock(typeof(xListBox), "xListBox_PostItems", script, true);
+            this.Page.ClientScript.RegisterOnSubmitStatement(typeof(xListBox), this.UniqueID, "xListBox_PostItems('" + this.ClientID + "');");
         }
 
         protected override void Render(HtmlTextWriter writer)

@@ -1,6 +1,5 @@
 namespace MoverControl.Tests
 {
-    using System.Collections.Specialized;
     using System.Drawing;
     using System.IO;
     using System.Web.UI;
