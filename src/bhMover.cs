@@ -324,11 +324,14 @@ namespace MoverControl
         }
 
         /// <summary>
-        /// A list keeps its existing DataSource when no new source was set. Both lists are bound on
-        /// every DataBind, even if only one has new data.
+        /// The DataBinding handlers run first, so a source they set is bound. A list keeps its
+        /// existing DataSource when no new source was set. Both lists are bound on every DataBind,
+        /// even if only one has new data.
         /// </summary>
         protected override void OnDataBinding(EventArgs e)
         {
+            base.OnDataBinding(e);
+
             if(leftListDataSource != null)
                 leftListBox.DataSource = leftListDataSource;
 

@@ -68,6 +68,12 @@ namespace MoverControl.Tests
 
             Assert.Equal("g", mover.LeftItems[0].Value);
             Assert.Equal("b", mover.RightItems[0].Value);
+
+            // A DataBinding handler of the page runs before the lists bind, so a source it sets is bound.
+            mover.DataBinding += delegate { mover.RightListDataSource = new[] { new { Code = "w", Name = "White" } }; };
+            mover.DataBind();
+
+            Assert.Equal("w", mover.RightItems[0].Value);
         }
 
         [Fact]
