@@ -283,13 +283,13 @@ namespace MoverControl
         {
             // The slot order 0..3 (base, left style, right style, button style) must stay the same
             // as in LoadViewState.
-            object[] obj1 = new object[4];
-            obj1[0] = base.SaveViewState();
-            obj1[1] = ((IStateManager)this.leftListBoxStyle).SaveViewState();
-            obj1[2] = ((IStateManager)this.rightListBoxStyle).SaveViewState();
-            obj1[3] = ((IStateManager)this.buttonChooserStyle).SaveViewState();
+            object[] savedStates = new object[4];
+            savedStates[0] = base.SaveViewState();
+            savedStates[1] = ((IStateManager)this.leftListBoxStyle).SaveViewState();
+            savedStates[2] = ((IStateManager)this.rightListBoxStyle).SaveViewState();
+            savedStates[3] = ((IStateManager)this.buttonChooserStyle).SaveViewState();
 
-            return obj1;
+            return savedStates;
         }
 
         protected override void TrackViewState()
@@ -311,15 +311,14 @@ namespace MoverControl
 
         protected override void LoadViewState(object savedState)
         {
-            object[] obj1 = null;
             // With no saved state, the base and the three styles keep their current values.
             if(savedState != null)
             {
-                obj1 = (object[])savedState;
-                base.LoadViewState(obj1[0]);
-                ((IStateManager)this.leftListBoxStyle).LoadViewState(obj1[1]);
-                ((IStateManager)this.rightListBoxStyle).LoadViewState(obj1[2]);
-                ((IStateManager)this.buttonChooserStyle).LoadViewState(obj1[3]);
+                object[] savedStates = (object[])savedState;
+                base.LoadViewState(savedStates[0]);
+                ((IStateManager)this.leftListBoxStyle).LoadViewState(savedStates[1]);
+                ((IStateManager)this.rightListBoxStyle).LoadViewState(savedStates[2]);
+                ((IStateManager)this.buttonChooserStyle).LoadViewState(savedStates[3]);
             }
         }
 
