@@ -249,13 +249,13 @@ namespace MoverControl
             // InitializeControls has set them during CreateChildControls.
             this.EnsureChildControls();
 
-            string strSide1ToSide2 = "bhMover_MoveItem('" + leftListBox.ClientID + "','" + rightListBox.ClientID + "');";
-            string strSide2ToSide1 = "bhMover_MoveItem('" + rightListBox.ClientID + "','" + leftListBox.ClientID + "');";
+            string leftToRightScript = "bhMover_MoveItem('" + leftListBox.ClientID + "','" + rightListBox.ClientID + "');";
+            string rightToLeftScript = "bhMover_MoveItem('" + rightListBox.ClientID + "','" + leftListBox.ClientID + "');";
 
             // The move runs in the browser, and "return false" stops the button from posting the
             // page back.
-            leftToRight.Attributes.Add("onclick", strSide1ToSide2 + " return false;");
-            rightToLeft.Attributes.Add("onclick", strSide2ToSide1 + " return false;"); 
+            leftToRight.Attributes.Add("onclick", leftToRightScript + " return false;");
+            rightToLeft.Attributes.Add("onclick", rightToLeftScript + " return false;"); 
 
             base.Render(writer);
         }
