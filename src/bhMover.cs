@@ -265,11 +265,10 @@ namespace MoverControl
             base.OnPreRender(e);
 
             StringBuilder html = new StringBuilder();
-            string strNewLine = Environment.NewLine;
 
             // This tag loads bhMover_js.js by a path relative to the page. That file must define
             // bhMover_MoveItem(sourceId, targetId).
-            html.Append("<script language='javascript' src='bhMover_js.js'></script>" + strNewLine);
+            html.Append("<script language='javascript' src='bhMover_js.js'></script>" + Environment.NewLine);
 
             // The fixed key means the script is registered once per page, even when several movers
             // are on it.
