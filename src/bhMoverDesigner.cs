@@ -1,10 +1,6 @@
 namespace MoverControl
 {
-    using System.ComponentModel;
-    using System.Web.UI;
     using System.Web.UI.Design;
-    using System.Web.UI.WebControls;
-    using System.Web.UI.WebControls.WebParts;
 
     /// <summary>
     /// Designer that builds the child controls before asking the base class for design-time markup,
